@@ -11,5 +11,3 @@ run: bin/Test.exe
 test: bin/Test.exe
 	mcs -out:bin/Tests.exe -r:bin/Test.exe,System.Windows.Forms,System.Drawing tests/Tests.cs
 	$(RUN) xvfb-run -a mono bin/Tests.exe
-
-.PHONY: run test

@@ -63,11 +63,15 @@ intptr_t WindowFromPoint(POINT p) {
 	return last;
 }
 intptr_t SendMessageW(intptr_t h, int m, intptr_t wp, intptr_t lp) {
-	char *w = win(h);
+	char *w = win(h), *s;
 	int c = count(h);
 	if (!w) return 0;
 	if (m == 0x0D) return put(field(w, 5), (uint16_t *)lp);
 	if ((is(w, "ComboBox") && m == 0x146) || (is(w, "ListBox") && m == 0x18B) || (is(w, "Tab") && m == 0x1304)) return c;
+	/* a ListView's first item is its header */
+	if (is(w, "ListView") && m == 0x1004) return c - 1;
+	if (is(w, "ListView") && m == 0x105F && (s = field(L[h] + 1, wp))) return put(s, *(uint16_t **)(lp + 16)) >= 0;
+	if (is(w, "ListView") && m == 0x1073 && (s = field(L[h + 1 + wp] + 1, *(int *)(lp + 8)))) return put(s, *(uint16_t **)(lp + 24));
 	if (wp < 0 || wp >= c) return 0;
 	if ((is(w, "ComboBox") && m == 0x148) || (is(w, "ListBox") && m == 0x189)) return put(L[h + wp] + 1, (uint16_t *)lp);
 	if (is(w, "Tab") && m == 0x133C) return put(L[h + wp] + 1, *(uint16_t **)(lp + 16)) >= 0;

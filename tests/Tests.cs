@@ -8,8 +8,9 @@ public class Tests {
 		{"50,30", "ComboBox", "Apple\r\nBanana\r\nCherry\r\n"},
 		{"50,100", "ListBox", "Red\r\nGreen\r\n"},
 		{"300,30", "Tab", "General\r\nAdvanced\r\n"},
-		{"300,100", "", "Hello from a plain window"},
+		{"300,100", "", "Plain text"},
 		{"50,250", "", "Nothing listed"},
+		{"300,250", "ListView", "Name , Size\r\na.txt , 12\r\nb.txt , \r\n"},
 	};
 	static string strShown;
 
