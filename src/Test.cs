@@ -18,11 +18,11 @@ public class Test {
 		IntPtr ipNow = IntPtr.Zero;
 		IntPtr ipOld = IntPtr.Zero;
 		Window wNow = null;
-		POINT pPonter = new POINT();
+		POINT pPointer = new POINT();
 		string strType = "";
 		while (true) {
-			WinAPI.GetCursorPos(ref pPonter);
-			ipNow = WinAPI.WindowFromPoint(pPonter);
+			WinAPI.GetCursorPos(ref pPointer);
+			ipNow = WinAPI.WindowFromPoint(pPointer);
 			// Skipping the highlight form and label keeps the tool from targeting its own overlay;
 			// unchanged handles are skipped to avoid redrawing every 10 ms.
 			if ((ipNow != ipOld) 
