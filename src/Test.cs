@@ -88,7 +88,7 @@ public class Test {
 			// DoEvents keeps the overlay forms painting, since this loop never yields to a message
 			// loop.
 			Application.DoEvents();
-			System.Threading.Thread.Sleep(10);
+			Thread.Sleep(10);
 		}
 	}
 	private static string DispComboBox(Window wNow) {
